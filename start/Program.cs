@@ -93,13 +93,14 @@ public class Program
 		music.AddComponent<AudioSource>().clip = Blank<AudioClip>("music");
 		music.AddComponent<SFXScript>();
 
-		GameObject ring = Trigger("Ring", new Vector3(10, 10, 10), "ringSound");
+		GameObject ring = Engine.Prefab(Trigger("Ring", new Vector3(10, 10, 10), "ringSound"));
 		ring.AddComponent<RingScript>().points = 10;
 		GameObject boost = new GameObject("Boost");
 		GameObject boostTrigger = Trigger("BoostTrigger", new Vector3(10, 10, 10), "boostSound");
 		boostTrigger.transform.parent = boost.transform;
 		boostTrigger.AddComponent<BoostScript>().boostStrength = 30;
-		GameObject thermal = Trigger("Thermal", new Vector3(30, 200, 30), null);
+		Engine.Prefab(boost);
+		GameObject thermal = Engine.Prefab(Trigger("Thermal", new Vector3(30, 200, 30), null));
 		thermal.AddComponent<ThermalScript>().thermalStrength = 20;
 
 		//a row of blocks along z, each with eight slots, three of them on the glider's starting line (x 0, y 60)
@@ -110,9 +111,9 @@ public class Program
 			glider.blocks[i] = new GameObject("Block");
 			glider.blocks[i].transform.position = new Vector3(0, 0, i * glider.blockLength);
 			BlockScript block = glider.blocks[i].AddComponent<BlockScript>();
-			block.ring = Engine.Prefab(ring);
-			block.boost = Engine.Prefab(boost);
-			block.thermal = Engine.Prefab(thermal);
+			block.ring = ring;
+			block.boost = boost;
+			block.thermal = thermal;
 			block.sArray = slots;
 		}
 	}
