@@ -19,7 +19,7 @@ public class BlockScript : MonoBehaviour
 		newRing1 = (GameObject)Instantiate(ring, spawnPos, Quaternion.identity);
 		
 		secondRing = (int)Random.Range(0, 7.9f);
-		if(firstRing == secondRing)
+		while(firstRing == secondRing)
 			secondRing = (int)Random.Range(0, 7.9f);
 		
 		spawnPos = new Vector3(sArray[secondRing].x, sArray[secondRing].y, sArray[secondRing].z + transform.position.z);
@@ -31,7 +31,7 @@ public class BlockScript : MonoBehaviour
 			if(pickupKind == 0)
 			{
 				pickupSlot = (int)Random.Range(0, 7.9f);
-				if(pickupSlot == firstRing || pickupSlot == secondRing)
+				while(pickupSlot == firstRing || pickupSlot == secondRing)
 					pickupSlot = (int)Random.Range(0, 7.9f);
 				
 				spawnPos = new Vector3(sArray[pickupSlot].x,sArray[pickupSlot].y,sArray[pickupSlot].z + transform.position.z);
@@ -40,7 +40,7 @@ public class BlockScript : MonoBehaviour
 			else if(pickupKind == 1)
 			{
 				pickupSlot = (int)Random.Range(0, 7.9f);
-				if(pickupSlot == firstRing || pickupSlot == secondRing)
+				while(pickupSlot == firstRing || pickupSlot == secondRing)
 					pickupSlot = (int)Random.Range(0, 7.9f);
 				
 				spawnPos = new Vector3(sArray[pickupSlot].x,sArray[pickupSlot].y,sArray[pickupSlot].z + transform.position.z);

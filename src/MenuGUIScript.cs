@@ -181,7 +181,6 @@ public class MenuGUIScript : MonoBehaviour
 						newUser = false;
 						PlayerPrefs.SetString("email", email);
 						StartCoroutine(RefreshHighScore(email));
-						StartCoroutine(getScores());
 						
 						accountWindow = false;
 					}
@@ -246,7 +245,7 @@ public class MenuGUIScript : MonoBehaviour
 	{
 		string hash = MD5Script.Md5Sum(email + secretKey);
 		
-		string score_url = getScoreURL + "email=" + email + "&hash=" + hash;
+		string score_url = getScoreURL + "email=" + WWW.EscapeURL((string)email) + "&hash=" + hash;
 		WWW score_get = new WWW(score_url);
 		
 		Debug.Log(score_url);	
@@ -277,5 +276,6 @@ public class MenuGUIScript : MonoBehaviour
 			}
 			PlayerPrefs.SetInt("highScore", scoreInt);			
 	    }
+		StartCoroutine(getScores());
 	}
 }

@@ -20,6 +20,6 @@ public class WindSFXScript : MonoBehaviour
 		if(((GliderScript)player.GetComponent (typeof(GliderScript))).forwardSpeed <= 200 && !((GliderScript)player.GetComponent (typeof(GliderScript))).isCrashed)
 			this.audio.volume = (((GliderScript)player.GetComponent (typeof(GliderScript))).forwardSpeed / 200 ) * PlayerPrefs.GetFloat("volume");
 		if(((GliderScript)player.GetComponent (typeof(GliderScript))).isCrashed && this.audio.volume > 0)
-			this.audio.volume = (((this.audio.volume - 0.1f * Time.deltaTime)) * PlayerPrefs.GetFloat("volume"));
+			this.audio.volume = this.audio.volume - 0.1f * Time.deltaTime * PlayerPrefs.GetFloat("volume");
 	}
 }
