@@ -8,8 +8,8 @@ public class BoostScript : MonoBehaviour
 		if(col.transform.parent.tag == "Player")
 		{
 			AudioSource.PlayClipAtPoint(audio.clip, transform.position, PlayerPrefs.GetFloat("volume"));
-			if((GliderScript)col.transform.parent.GetComponent(typeof(GliderScript)))
-				((GliderScript)col.transform.parent.GetComponent(typeof(GliderScript))).forwardSpeed = ((GliderScript)col.transform.parent.GetComponent(typeof(GliderScript))).forwardSpeed + boostStrength;
+			if(col.transform.parent.GetComponent(typeof(GliderScript)))
+				((GliderScript)col.transform.parent.GetComponent(typeof(GliderScript))).forwardSpeed += boostStrength;
 			Destroy(transform.parent.gameObject);
 		}
 	}

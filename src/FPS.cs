@@ -30,7 +30,7 @@ public class FPS : MonoBehaviour
 			{
 				// display two fractional digits (f2 format)
 
-				guiText.text =  "" + (accum/frames).ToString("f2");
+				guiText.text = (accum/frames).ToString("f2");
 				timeleft = updateInterval;
 				accum = 0.0F;
 				frames = 0;

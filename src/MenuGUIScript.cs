@@ -259,7 +259,7 @@ public class MenuGUIScript : MonoBehaviour
 			string[] texts = score_get.text.Split(':');
 			
 			    
-	        int scoreInt = new int();
+	        int scoreInt;
 			if(score_get.text == null || score_get.text == string.Empty || score_get.text == "0"){
 				scoreInt = 0;
 				showOldAccountMessage = true;

@@ -13,7 +13,7 @@ public class PlayerPrefsX : MonoBehaviour
  
     public static bool GetBool(String name)
     {
-        return PlayerPrefs.GetInt(name) == 1 ? true : false;
+        return PlayerPrefs.GetInt(name) == 1;
     }
     
     public static bool GetBool(String name, bool defaultValue)

@@ -14,7 +14,7 @@ public class TailScript : MonoBehaviour
 	
 	public virtual void Update ()
 	{
-		transform.transform.rigidbody.AddForce((prevPos - transform.parent.transform.position)*strength);
+		rigidbody.AddForce((prevPos - transform.parent.transform.position)*strength);
 		prevPos = transform.parent.transform.position;
 	}
 }

@@ -9,14 +9,14 @@ public class ThermalScript : MonoBehaviour
 	public virtual void OnTriggerEnter (Collider col)
 	{
 		if(col.transform.parent.tag == "Player")
-			if((GliderScript)col.transform.parent.GetComponent(typeof(GliderScript)))
+			if(col.transform.parent.GetComponent(typeof(GliderScript)))
 				((GliderScript) col.transform.parent.GetComponent(typeof(GliderScript))).isInThermal = true;
 	}
 	
 	public virtual void OnTriggerExit (Collider col)
 	{
 		if(col.transform.parent.tag == "Player")
-			if((GliderScript)col.transform.parent.GetComponent(typeof(GliderScript)))
+			if(col.transform.parent.GetComponent(typeof(GliderScript)))
 				((GliderScript) col.transform.parent.GetComponent(typeof(GliderScript))).isInThermal = false;
 	}
 }
