@@ -222,12 +222,10 @@ public class GUIScript : MonoBehaviour
 		Debug.Log("Screen height: " + Screen.height + " Width: " + Screen.width);
 	}
 
-	public System.Collections.IEnumerator postScore(object email, object name, object score)
+	public IEnumerator postScore(string email, string name, int score)
 	{
-		string sScore = "" + score;
-		string sEmail = "" + email;
-		string hash = MD5Script.Md5Sum (sEmail + name + sScore + secretKey);
-		string highscore_url = addScoreUrl + "email=" + WWW.EscapeURL((string)email) + "&name=" + WWW.EscapeURL((string)name) + "&score=" + score + "&hash=" + hash;
+		string hash = MD5Script.Md5Sum (email + name + score + secretKey);
+		string highscore_url = addScoreUrl + "email=" + WWW.EscapeURL(email) + "&name=" + WWW.EscapeURL(name) + "&score=" + score + "&hash=" + hash;
 		Debug.Log(highscore_url);
 		WWW hs_post = new WWW(highscore_url);
 		yield return hs_post;

@@ -241,11 +241,11 @@ public class MenuGUIScript : MonoBehaviour
 		}
 	}
 	
-	public IEnumerator RefreshHighScore(object email)
+	public IEnumerator RefreshHighScore(string email)
 	{
 		string hash = MD5Script.Md5Sum(email + secretKey);
 		
-		string score_url = getScoreURL + "email=" + WWW.EscapeURL((string)email) + "&hash=" + hash;
+		string score_url = getScoreURL + "email=" + WWW.EscapeURL(email) + "&hash=" + hash;
 		WWW score_get = new WWW(score_url);
 		
 		Debug.Log(score_url);	
