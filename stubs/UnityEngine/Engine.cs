@@ -85,9 +85,11 @@ namespace UnityEngine
 						Show();
 						break;
 					case "quit":
-						return;
+						quit = true;
+						break;
 				}
 			}
+			PlayerPrefs.Save(); //as Unity does when the game quits
 		}
 
 		static void Load(Action[] levels)
