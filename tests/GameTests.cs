@@ -174,7 +174,7 @@ public class GameTests
 		PlayerPrefs.SetString("email", "ace@example.com");
 		PlayerPrefs.SetString("playerName", "Ace");
 		string screen = Run(Crash + "key Escape\nframes 2\nclick 500 600\nframes 3\nshow\n");
-		Assert.Single(Lines(log.ToString(), "http://localhost").Where(l => l.Contains("addscore.php")));
+		Assert.Single(Lines(log.ToString(), "http://localhost"), l => l.Contains("addscore.php"));
 		Assert.Contains("Ace: " + PlayerPrefs.GetInt("highScore") + "\n", screen);
 	}
 
